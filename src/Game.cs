@@ -417,9 +417,9 @@ public class Game : MonoBehaviour
     {
         if (aText == string.Empty)
             aText = GetText("OK");
-        lock (msg1)
+        lock (msg1Big)
         {
-            msg1.GetComponent<MSG1Big>().showMSG(aText, msg, aMsgOn1);
+            msg1Big.GetComponent<MSG1Big>().showMSG(aText, msg, aMsgOn1);
         }
     }
 

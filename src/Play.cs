@@ -1134,9 +1134,8 @@ public class SelectLevel : MonoBehaviour
         if (aPage > Mathf.Floor((length - 1) / max_levels))
             return;
 
-        // Slots are hidden from index 1 up to but not including max_levels, so getItem(6) is never
-        // hidden here.
-        for (int i = 1; i <max_levels; i++)
+        // Every slot, 1 to max_levels, is hidden first, so a shorter page keeps none of the last one.
+        for (int i = 1; i <= max_levels; i++)
             getItem(i).gameObject.SetActive(false);
         
         page = aPage;

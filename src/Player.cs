@@ -195,7 +195,7 @@ public class Player {
 	}
 	
 	public UserSettings GetSettings() {
-	    var result = new UserSettings() {Lang = this.lang, Sound = this.sound};
+	    var result = new UserSettings() {Lang = (int)this.GetLang(), Sound = this.sound};
 	    return result;
 	}
 
