@@ -46,17 +46,10 @@ public class DeadZones
 	}
 
 	/// <summary>
-	/// True when the rectangle from a to b lies on the map (when its size is known) and overlaps no
-	/// zone; touching edges do not count.
+	/// True when the rectangle from a to b overlaps no zone; touching edges do not count.
 	/// </summary>
 	public bool CanBuild(Point a, Point b)
 	{
-		if (Width > 0 && Height > 0)
-		{
-			if (System.Math.Min(a.x, b.x) < 0 || System.Math.Min(a.y, b.y) < 0 ||
-			    System.Math.Max(a.x, b.x) > Width || System.Math.Max(a.y, b.y) > Height)
-				return false;
-		}
 		for (int i = 0; i < zones.Count; i++)
 		{
 			if (MyMath.RectangleIntersect(a, b, zones[i][0], zones[i][1]))

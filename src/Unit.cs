@@ -131,7 +131,8 @@ public class Unit
 		if (!IsAlive() || isStopped())
 			return;
 		Life -= damage;
-		if (Life <= 0)
+		// A burn cut into many small steps may leave a rounding rest of the life.
+		if (Life <= 1e-9)
 		{
 			Life = 0;
 			State = UnitState.Dead;
