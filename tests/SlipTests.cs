@@ -1,0 +1,54 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Issue 7: the stage list's second page shows only its own levels.</summary>
+public class SlipTests
+{
+    [Fact]
+    public void SecondStagePageShowsOnlyItsOwnLevels()
+    {
+        const string stages = "Game/Canvas/frmSelectLevel/stages";
+        var output = new GameRun().WithSave(GameRun.NewSave()).Run("click Game/Canvas/background/MainPages/btnStages",
+            $"click {stages}/btnRight", $"show {stages}", "show " + stages + "/Item2", "show " + stages + "/Item3",
+            "show " + stages + "/Item4", "show " + stages + "/Item5", "show " + stages + "/Item6");
+        Assert.Contains($"{stages}/Item1/edCaption: 7. The Last Gate", output);
+        for (int i = 2; i <= 6; i++)
+            Assert.Contains($"error: {stages}/Item{i} not found or not active", output);
+    }
+}
+
+[CollectionDefinition("In-process scene", DisableParallelization = true)]
+public class InProcessSceneCollection { }
+
+/// <summary>Issue 7: Game.ShowBigMessageOK, called in-process (nothing in the program calls it yet).</summary>
+[Collection("In-process scene")]
+public class BigMessageTests
+{
+    [Fact]
+    public void ShowBigMessageOKShowsTextAndOkThatCloses()
+    {
+        // Application.persistentDataPath reads GAME_SAVE_DIR; the scene is static, so the root is destroyed after.
+        Environment.SetEnvironmentVariable("GAME_SAVE_DIR", Directory.CreateTempSubdirectory("td-big").FullName);
+        var root = new GameObject("Game");
+        try
+        {
+            var game = root.AddComponent<Game>();
+            Engine.RunFrames(2);
+            bool closed = false;
+            game.ShowBigMessageOK("Big news", () => closed = true);
+            Engine.RunFrame();
+            var box = GameObject.FindExisting("Game/Messages/MSG1Big");
+            Assert.True(box.activeInHierarchy);
+            Assert.Equal("Big news", box.transform.Find("Text").GetComponent<Text>().text);
+            Assert.Equal("OK", GameObject.FindExisting("Game/Messages/MSG1Big/btn1/Text").GetComponent<Text>().text);
+            Engine.Click(GameObject.FindExisting("Game/Messages/MSG1Big/btn1"));
+            Assert.False(box.activeSelf);
+            Assert.True(closed);
+        }
+        finally
+        {
+            UnityEngine.Object.Destroy(root);
+        }
+    }
+}
