@@ -6,12 +6,28 @@ using System;
 /// </summary>
 public class Enemy : Unit
 {
+	/// <summary>
+	/// Per type 1..4: life, speed (map pixels a step), damage a step dealt to a mercenary in a fight,
+	/// and the money for a kill.
+	/// </summary>
+	private static readonly double[,] stats = {
+		{ 30, 1.5, 1, 5 },
+		{ 60, 1.0, 2, 8 },
+		{ 150, 0.7, 3, 15 },
+		{ 400, 0.5, 5, 50 }
+	};
+
 	private int cost;
 
+	/// <summary>
+	/// Every difficulty step (power) above 1 adds a quarter of the base life. CreateUnit makes
+	/// enemies of types 1..4 only.
+	/// </summary>
 	internal Enemy(UnitManager manager, int type, int power, int level)
-		: base(manager, type, "enemy", "units/enemy" + type, baseLife(type) * lifeFactor(power), baseSpeed(type), baseDamage(type), false)
+		: base(manager, type, "enemy", "units/enemy" + type, stats[type - 1, 0] * (1 + Math.Max(0, power - 1) * 0.25),
+			stats[type - 1, 1], stats[type - 1, 2], false)
 	{
-		cost = baseCost(type);
+		cost = (int)stats[type - 1, 3];
 	}
 
 	/// <summary>
@@ -20,67 +36,5 @@ public class Enemy : Unit
 	public int GetCost()
 	{
 		return cost;
-	}
-
-	/// <summary>
-	/// Every difficulty step above 1 adds a quarter of the base life.
-	/// </summary>
-	private static double lifeFactor(int power)
-	{
-		return 1 + Math.Max(0, power - 1) * 0.25;
-	}
-
-	private static double baseLife(int type)
-	{
-		switch (type)
-		{
-			case 1: return 30;
-			case 2: return 60;
-			case 3: return 150;
-			case 4: return 400;
-		}
-		return 60;
-	}
-
-	/// <summary>
-	/// Map pixels a step.
-	/// </summary>
-	private static double baseSpeed(int type)
-	{
-		switch (type)
-		{
-			case 1: return 1.5;
-			case 2: return 1.0;
-			case 3: return 0.7;
-			case 4: return 0.5;
-		}
-		return 1.0;
-	}
-
-	/// <summary>
-	/// Damage a step dealt to a mercenary in a fight.
-	/// </summary>
-	private static double baseDamage(int type)
-	{
-		switch (type)
-		{
-			case 1: return 1;
-			case 2: return 2;
-			case 3: return 3;
-			case 4: return 5;
-		}
-		return 1;
-	}
-
-	private static int baseCost(int type)
-	{
-		switch (type)
-		{
-			case 1: return 5;
-			case 2: return 8;
-			case 3: return 15;
-			case 4: return 50;
-		}
-		return 5;
 	}
 }
