@@ -381,14 +381,14 @@ public static class GameLoader
     }
 
     /// <summary>
-    /// The write time of the save (made first when missing).
+    /// The write time of the save (made first when missing). The read applies the mana refill due,
+    /// so the time moves once a point has come due.
     /// </summary>
     public static DateTime GetLastWriteUserInfo()
     {
         lock (saveLock)
         {
-            if (!File.Exists(userInfoPath))
-                readUserInfo();
+            readUserInfo();
             return File.GetLastWriteTimeUtc(userInfoPath);
         }
     }

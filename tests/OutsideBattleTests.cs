@@ -200,10 +200,12 @@ public class OutsideBattleSaveTests
     {
         var save = GameRun.NewSave(mana: 50);
         save.LastManaAdd = OutsideBattleTests.Now - Player.PeriodManaSec + 5;
-        var output = new GameRun().WithSave(save).Run("show " + Res + "barMana", "wait 6", "show " + Res + "barMana");
+        var output = new GameRun().WithSave(save).Run(new[] { "show " + Res + "barMana", "wait 6", "show " + Res + "barMana" }
+            .Concat(TowerTests.Level1).Append("show " + TowerTests.Mana).ToArray());
         var parts = output.Split("object " + Res + "barMana");
         Assert.Contains("edCaption: 50 / 100", parts[1]);
         Assert.Contains("edCaption: 51 / 100", parts[2]);
+        Assert.Equal(new[] { "51" }, TowerTests.Texts(output, TowerTests.Mana));   // the stage starts with the point
     }
 
     [Fact]
