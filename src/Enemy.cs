@@ -23,8 +23,8 @@ public class Enemy : Unit
 	/// Every difficulty step (power) above 1 adds a quarter of the base life. CreateUnit makes
 	/// enemies of types 1..4 only.
 	/// </summary>
-	internal Enemy(UnitManager manager, int type, int power, int level)
-		: base(manager, type, "enemy", "units/enemy" + type, stats[type - 1, 0] * (1 + Math.Max(0, power - 1) * 0.25),
+	internal Enemy(UnitManager manager, int type, int power)
+		: base(manager, "enemy", "units/enemy" + type, stats[type - 1, 0] * (1 + Math.Max(0, power - 1) * 0.25),
 			stats[type - 1, 1], stats[type - 1, 2], false)
 	{
 		cost = (int)stats[type - 1, 3];

@@ -37,7 +37,6 @@ public class Unit
 	internal double Speed;
 	internal double Damage;
 
-	protected int type;
 	protected GameObject graph;
 	private int direction;
 	private int pathIndex;
@@ -54,7 +53,7 @@ public class Unit
 	public static Unit CreateUnit(UnitManager manager, int type, int power, int level)
 	{
 		if (type >= 1 && type <= 4)
-			return new Enemy(manager, type, power, level);
+			return new Enemy(manager, type, power);
 		if (type == MERCENARY_TYPE)
 			return newMercenary(manager, power, level);
 		return null;
@@ -76,13 +75,12 @@ public class Unit
 		}
 		// Every level above the first adds a quarter to life and damage.
 		double k = 1 + Math.Max(0, level - 1) * 0.25;
-		return new Unit(manager, MERCENARY_TYPE, "friend", "units/mercenary" + kind, life * k, speed, damage * k, true);
+		return new Unit(manager, "friend", "units/mercenary" + kind, life * k, speed, damage * k, true);
 	}
 
-	protected Unit(UnitManager manager, int type, string namePrefix, string spritePath, double life, double speed, double damage, bool backward)
+	protected Unit(UnitManager manager, string namePrefix, string spritePath, double life, double speed, double damage, bool backward)
 	{
 		Manager = manager;
-		this.type = type;
 		Life = life;
 		Speed = speed;
 		Damage = damage;
@@ -99,11 +97,6 @@ public class Unit
 			graph.transform.parent = world.Field.transform;
 		graph.transform.localScale = new Vector3(100, 100, 0);
 		graph.SetActive(false);
-	}
-
-	internal GameObject GetGraph()
-	{
-		return graph;
 	}
 
 	/// <summary>

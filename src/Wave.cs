@@ -12,11 +12,9 @@ public class Wave
 	internal bool Started;
 	/// <summary>Set once its end has been reported.</summary>
 	internal bool Ended;
-	private UnitManager manager;
 
 	public Wave(UnitManager manager)
 	{
-		this.manager = manager;
 		Units = new List<Unit>();
 	}
 

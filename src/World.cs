@@ -12,8 +12,6 @@ public class World
 	/// <summary>Distance at which a mercenary and an enemy start to fight.</summary>
 	private const double FIGHT_RADIUS = 20;
 	private const int ARROW_COUNT = 3;
-	/// <summary>Steps after which the start arrows are hidden.</summary>
-	private const int ARROW_STEPS = 150;
 
 	public GameObject Field;
 	public UnitManager EnemyMan;
@@ -26,7 +24,6 @@ public class World
 	private Level level;
 	private Player player;
 	private List<GameObject> arrows;
-	private int steps;
 
 	public World(GameObject fieldObjects)
 	{
@@ -38,7 +35,6 @@ public class World
 		DeadZones = new DeadZones();
 		Path = new TravelPath();
 		arrows = new List<GameObject>();
-		steps = 0;
 	}
 
 	/// <summary>
@@ -96,10 +92,6 @@ public class World
 		if (EnemyMan.IsStopped())
 			return;
 		TowerMan.execute();
-
-		steps++;
-		if (steps == ARROW_STEPS)
-			hideArrows();
 	}
 
 	/// <summary>
@@ -267,15 +259,6 @@ public class World
 			arrow.transform.Rotate(new Vector3(0, 0, angle));
 			arrows.Add(arrow);
 		}
-		if (steps >= ARROW_STEPS)
-			hideArrows();
-	}
-
-	private void hideArrows()
-	{
-		for (int i = 0; i < arrows.Count; i++)
-			if (arrows[i])
-				arrows[i].SetActive(false);
 	}
 
 	private void destroyArrows()

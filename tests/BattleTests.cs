@@ -2,7 +2,7 @@ using System.Globalization;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>The battle world (issue 4): waves, HP and the level's end, run from the start.</summary>
+/// <summary>The battle world (issue 4): waves and HP, run from the start.</summary>
 public class BattleTests
 {
     public const string Play = "Game/Canvas/frmPlay/", Panel = Play + "Components/PlayPanel/",
@@ -39,26 +39,9 @@ public class BattleTests
         Assert.True(Bar(output, Ind + "/barWave")[1] > 1, output);
         Assert.True(Bar(output, Ind + "/barHP")[1] < 1000, output);
     }
-
-    [Fact]
-    public void HpZeroLosesTheStageAndReplayRestartsIt()
-    {
-        var save = GameRun.NewSave();
-        save.LevelStars.Add(new UserLevel { LevelID = 4, Stars = 1 });  // opens stage 5
-        var output = new GameRun().WithSave(save).Run(Start(5, "click " + Ctl + "btnPlay2", "click " + Ctl + "btnPlay3",
-            "wait 30", "show " + End, "show " + End + "/star1", "click " + End + "/btnReplay", "wait 1",
-            "show " + Ind, "show " + End));
-        var parts = output.Split("object " + Ind);
-        Assert.Contains(End + "/btnReplay/Text: Replay", parts[0]);
-        Assert.True(int.Parse(Regex.Match(parts[0], @"edLife: (-?\d+)").Groups[1].Value) <= 0, parts[0]);
-        Assert.Contains("error: " + End + "/star1 not found", parts[0]);
-        Assert.Contains(Ind + "/barHP/edCaption: 1000 / 1000", parts[1]);
-        Assert.Contains(Ind + "/barWave/edCaption: 1 / 7", parts[1]);
-        Assert.Contains("error: " + End + " not found", parts[1]);
-    }
 }
 
-/// <summary>Pause, speeds, stop, Escape, panning and zoom.</summary>
+/// <summary>Pause, speeds, Escape, panning and zoom.</summary>
 public class BattleControlTests
 {
     const string Ctl = BattleTests.Ctl, E1 = BattleTests.E1, End = BattleTests.End, Field = BattleTests.Field;
@@ -74,20 +57,6 @@ public class BattleControlTests
         float d1 = BattleTests.Walked(p[0], p[1]), d3 = BattleTests.Walked(p[2], p[3]), d9 = 2 * BattleTests.Walked(p[4], p[5]);
         Assert.True(d1 > 0 && d3 > 1.8 * d1 && d9 > 1.8 * d3, $"{d1} {d3} {d9}\n{output}");
         Assert.Equal(p[6], p[7]);
-    }
-
-    [Fact]
-    public void StopShowsWhilePausedAsksThenAbortsWithoutStars()
-    {
-        var output = new GameRun().WithSave(GameRun.NewSave()).Run(BattleTests.Start(1, "show " + Ctl + "btnStop",
-            "click " + Ctl + "btnPause", "click " + Ctl + "btnStop", "show " + End,
-            "show Game/Messages/MSG2", "click Game/Messages/MSG2/btn1", "wait 1", "show " + End, "show " + End + "/star1"));
-        var parts = output.Split("object Game/Messages/MSG2");
-        Assert.Contains("error: " + Ctl + "btnStop not found", parts[0]);
-        Assert.Contains("error: " + End + " not found", parts[0]);
-        Assert.Contains("MSG2/Text: Abort the stage? The battle will count as lost.", parts[1]);
-        Assert.Contains(End + "/btnReplay/Text: Replay", parts[1]);
-        Assert.Contains("error: " + End + "/star1 not found", parts[1]);
     }
 
     [Fact]

@@ -99,7 +99,7 @@ public class LevelEndTests
     }
 }
 
-/// <summary>Level end (issue 6): the rating question and achievements after a no-HP-lost win; an abort's save rules.</summary>
+/// <summary>Level end (issue 6): the rating question and achievements after a no-HP-lost win; the stop, its question and an abort's save rules.</summary>
 public class LevelEndRateTests
 {
     private const string Play = LevelEndTests.Play, End = LevelEndTests.End, C = "Game/Canvas/frmPlay/Components";
@@ -146,12 +146,15 @@ public class LevelEndRateTests
         c.AddRange(new[] { $"click {Play}/Buttons/btnMagic", $"click {C}/MagicPanel/MagicItem1",
             "click Game/Canvas/frmPlay/WorldSpace/Field 300 350", $"click {Play}/Buttons/btnInventory",
             $"click {C}/InventoryPanel/InventoryItem1", "wait 1", $"show {Play}/Indicators/barMagica",
-            $"click {Play}/PlayControls/btnPause", $"click {Play}/PlayControls/btnStop", "click Game/Messages/MSG2/btn1",
-            "wait 1", $"show {End}", $"show {End}/star1" });
+            $"show {Play}/PlayControls/btnStop", $"click {Play}/PlayControls/btnPause", $"click {Play}/PlayControls/btnStop",
+            $"show {End}", "show Game/Messages/MSG2", "click Game/Messages/MSG2/btn1", "wait 1", $"show {End}", $"show {End}/star1" });
         var output = run.Run(c.ToArray());
 
         int mana = int.Parse(LevelEndTests.Field(output, $"{Play}/Indicators/barMagica/edCaption"));
         Assert.InRange(mana, 0, 99); // the fire spell cost some
+        Assert.Contains($"error: {Play}/PlayControls/btnStop not found", output);   // shown only while paused
+        Assert.Contains($"error: {End} not found", output);                         // not before the answer
+        Assert.Contains("Game/Messages/MSG2/Text: Abort the stage? The battle will count as lost.", output);
         Assert.Contains($"{End}/edGold: 0", output);
         Assert.Contains($"error: {End}/star1 not found or not active", output);
         Assert.Contains($"{End}/btnReplay/Text: Replay", output);

@@ -11,16 +11,18 @@ public class OutsideBattleTests
     [Fact]
     public void StartShowsCampWithLevelRateVersionAndAchievementProgress()
     {
-        var save = GameRun.NewSave();
+        var save = GameRun.NewSave(gold: 321, ruby: 17);
         save.Experience = 150; save.Rate = 37;
         save.UserAchieve.Add(new UserAchive(101, 1));   // complete: its child 102 shows, 102's child 103 not
         save.UserAchieve.Add(new UserAchive(102, 2));
         var item2 = Camp + "pageInfo/achives/Item2";
-        var output = new GameRun().WithSave(save).Run("show Game/Canvas/frmCamp", "hold " + item2, "show " + item2,
+        var output = new GameRun().WithSave(save).Run("show Game/Canvas", "hold " + item2, "show " + item2,
             "release " + item2, "show Game/Messages");
-        foreach (var text in new[] { "edLevel: 2", "edRate: 37", "version: 1.0.11", "achives/Item1/edCaption: Flawless",
+        foreach (var text in new[] { "lbLevel: Level", "edLevel: 2", "edRate: 37", "version: 1.0.11", "achives/Item1/edCaption: Flawless",
             "achives/Item2/edCaption: Flawless veteran", "achives/Item3/edCaption: Fire mage" })
             Assert.Contains(Camp + "pageInfo/" + text, output);
+        foreach (var text in new[] { "edLvl: 2", "edGold: 321", "edRuby: 17" })
+            Assert.Contains(Res + text, output);
         Assert.DoesNotContain("Flawless master", output);
         Assert.Contains("label: Win 5 stages without losing any health.\\n 2 / 5", output);
         Assert.DoesNotContain("MSGHelp", output);
@@ -94,7 +96,8 @@ public class OutsideBattleTests
         const string st = "Game/Canvas/frmSelectLevel/stages/";
         var output = new GameRun().WithSave(save).Run("click " + Menu + "btnStages", "show Game/Canvas/frmSelectLevel",
             "show " + st + "Item1/star2", "show " + st + "Item1/star3", "show " + st + "Item2/disable", "show " + st + "Item3/disable",
-            "click " + st + "btnRight", "show Game/Canvas/frmSelectLevel", "show " + st + "Item6");
+            "click " + st + "btnRight", "show Game/Canvas/frmSelectLevel", "show " + st + "Item2", "show " + st + "Item3",
+            "show " + st + "Item4", "show " + st + "Item5", "show " + st + "Item6");
         var pages = output.Split("object Game/Canvas/frmSelectLevel ");
         Assert.Contains(st + "Item1/edCaption: 1. The Old Road", pages[1]);
         Assert.Contains(st + "Item6/edCaption: 6. Stone Fort", pages[1]);
@@ -104,7 +107,8 @@ public class OutsideBattleTests
         Assert.Contains("error: " + st + "Item2/disable not found", output);   // level 1 won: level 2 open
         Assert.Contains("object " + st + "Item3/disable", output);
         Assert.Contains(st + "Item1/edCaption: 7. The Last Gate", pages[2]);
-        Assert.Contains("error: " + st + "Item6 not found or not active", pages[2]);
+        for (int i = 2; i <= 6; i++)   // every slot past the page's one level hidden
+            Assert.Contains("error: " + st + "Item" + i + " not found or not active", pages[2]);
     }
 
     [Fact]

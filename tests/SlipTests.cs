@@ -2,22 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 7: the stage list's second page shows only its own levels.</summary>
-public class SlipTests
-{
-    [Fact]
-    public void SecondStagePageShowsOnlyItsOwnLevels()
-    {
-        const string stages = "Game/Canvas/frmSelectLevel/stages";
-        var output = new GameRun().WithSave(GameRun.NewSave()).Run("click Game/Canvas/background/MainPages/btnStages",
-            $"click {stages}/btnRight", $"show {stages}", "show " + stages + "/Item2", "show " + stages + "/Item3",
-            "show " + stages + "/Item4", "show " + stages + "/Item5", "show " + stages + "/Item6");
-        Assert.Contains($"{stages}/Item1/edCaption: 7. The Last Gate", output);
-        for (int i = 2; i <= 6; i++)
-            Assert.Contains($"error: {stages}/Item{i} not found or not active", output);
-    }
-}
-
 [CollectionDefinition("In-process scene", DisableParallelization = true)]
 public class InProcessSceneCollection { }
 

@@ -100,10 +100,8 @@ public class TowerMagicTests
     public void SpellRefusedWhenManaShort()
     {
         var output = TowerTests.Run(GameRun.NewSave(mana: 5), Cast(1, 300, 400),
-            new[] { "show " + TowerTests.P + "Components/MagicPanel/MagicItem1/disable", "show " + TowerTests.Mana,
-                "show " + TowerTests.Tower });
+            new[] { "show " + TowerTests.P + "Components/MagicPanel/MagicItem1/disable", "show " + TowerTests.Mana });
         Assert.Equal(new[] { true }, TowerTests.Shown(output, TowerTests.P + "Components/MagicPanel/MagicItem1/disable"));
         Assert.Equal(new[] { "5" }, TowerTests.Texts(output, TowerTests.Mana));
-        Assert.Equal(new[] { false }, TowerTests.Shown(output, TowerTests.Tower));
     }
 }

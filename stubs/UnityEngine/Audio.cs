@@ -10,10 +10,6 @@ namespace UnityEngine
     /// <summary>Plays clips (silently here).</summary>
     public class AudioSource : Behaviour
     {
-        public AudioSource()
-        {
-        }
-
         /// <summary>The clip that Play plays.</summary>
         public AudioClip clip { get; set; }
 
@@ -34,10 +30,6 @@ namespace UnityEngine
     /// <summary>The listener of the scene; volume 0 mutes every sound.</summary>
     public class AudioListener : Behaviour
     {
-        public AudioListener()
-        {
-        }
-
         public static float volume { get; set; } = 1f;
     }
 }

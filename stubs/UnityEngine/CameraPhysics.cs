@@ -15,10 +15,6 @@ namespace UnityEngine
         private static Camera mainCamera;
         private static readonly object mainLock = new object();
 
-        public Camera()
-        {
-        }
-
         /// <summary>The scene's camera.</summary>
         public static Camera main
         {
@@ -38,24 +34,16 @@ namespace UnityEngine
             return new Vector3(position.x - Screen.width / 2f, position.y - Screen.height / 2f, position.z);
         }
 
-        /// <summary>The ray from the camera through a screen point, straight into the scene.</summary>
+        /// <summary>The ray from the camera through a screen point; the scene has nothing for it to hit.</summary>
         public Ray ScreenPointToRay(Vector3 position)
         {
-            return new Ray(ScreenToWorldPoint(position), new Vector3(0f, 0f, 1f));
+            return new Ray();
         }
     }
 
-    /// <summary>A half line from origin along direction.</summary>
+    /// <summary>A half line into the scene.</summary>
     public struct Ray
     {
-        private Vector3 origin;
-        private Vector3 direction;
-
-        internal Ray(Vector3 origin, Vector3 direction)
-        {
-            this.origin = origin;
-            this.direction = direction;
-        }
     }
 
     /// <summary>What a ray cast hit.</summary>
@@ -69,9 +57,6 @@ namespace UnityEngine
     /// <summary>A shape that ray casts can hit.</summary>
     public class Collider : Component
     {
-        public Collider()
-        {
-        }
     }
 
     /// <summary>Ray casts against the scene's colliders.</summary>

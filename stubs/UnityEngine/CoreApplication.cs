@@ -5,12 +5,12 @@ using System.IO;
 
 namespace UnityEngine
 {
-    /// <summary>Languages, with Unity's values (only those the stand-in tells apart).</summary>
+    /// <summary>Languages (only those the stand-in tells apart).</summary>
     public enum SystemLanguage
     {
-        English = 10,
-        Russian = 30,
-        Unknown = 42,
+        English,
+        Russian,
+        Unknown,
     }
 
     public static class Application

@@ -28,7 +28,7 @@ namespace UnityEngine
             if (routine == null) return;
             if (gameObject == null || !gameObject.activeInHierarchy)
             {
-                Debug.Log("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.Log("StartCoroutine of " + GetType().Name + " skipped: its object is not active.");
                 return;
             }
             Engine.StartCoroutine(this, routine);

@@ -30,17 +30,15 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    /// <summary>The one event system of the scene; it keeps the selected object.</summary>
+    /// <summary>The one event system of the scene; nothing is drawn, so no selection is kept.</summary>
     public class EventSystem
     {
         private static readonly EventSystem instance = new EventSystem();
-        private GameObject selected;
 
         public static EventSystem current { get { return instance; } }
 
         public void SetSelectedGameObject(GameObject selected)
         {
-            this.selected = selected;
         }
     }
 }

@@ -12,30 +12,19 @@ namespace UnityEngine
 
         internal bool destroyed;
 
-        public virtual string name
+        public string name
         {
             get { return m_name; }
             set { m_name = value; }
         }
 
-        /// <summary>Destroys at once: a GameObject leaves its parent (or the root list) with all it carries.</summary>
+        /// <summary>Destroys a GameObject at once: it leaves its parent (or the root list) with all it carries.</summary>
         public static void Destroy(Object obj)
         {
-            if (obj == null || obj.destroyed) return;
             GameObject go = obj as GameObject;
-            if (go != null)
-            {
-                go.transform.DetachFromParent();
-                go.MarkDestroyed();
-                return;
-            }
-            Component c = obj as Component;
-            if (c != null)
-            {
-                if (c is Transform) return;     // a Transform goes only with its GameObject
-                if (c.gameObject != null) c.gameObject.RemoveComponent(c);
-            }
-            obj.destroyed = true;
+            if (go == null || go.destroyed) return;
+            go.transform.DetachFromParent();
+            go.MarkDestroyed();
         }
 
         /// <summary>False for null and for a destroyed object.</summary>
@@ -53,13 +42,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return m_gameObject; } }
 
         public Transform transform { get { return m_gameObject == null ? null : m_gameObject.transform; } }
-
-        /// <summary>The name of the GameObject it is attached to.</summary>
-        public override string name
-        {
-            get { return m_gameObject == null ? base.name : m_gameObject.name; }
-            set { if (m_gameObject == null) base.name = value; else m_gameObject.name = value; }
-        }
 
         public T GetComponent<T>()
         {
@@ -212,11 +194,6 @@ namespace UnityEngine
             return components.ToArray();
         }
 
-        internal void RemoveComponent(Component c)
-        {
-            components.Remove(c);
-        }
-
         internal void MarkDestroyed()
         {
             destroyed = true;
@@ -230,7 +207,6 @@ namespace UnityEngine
     {
         internal readonly List<Transform> children = new List<Transform>();
         private Transform m_parent;
-        private Vector3 m_eulerAngles;
 
         internal Transform() { }
 
@@ -262,10 +238,9 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Turns by the given Euler angles (degrees).</summary>
+        /// <summary>Turns by the given Euler angles (degrees); nothing is drawn, so the turn is not kept.</summary>
         public void Rotate(Vector3 eulers)
         {
-            m_eulerAngles = m_eulerAngles + eulers;
         }
 
         /// <summary>

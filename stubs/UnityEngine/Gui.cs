@@ -29,7 +29,7 @@ namespace UnityEngine
         }
 
         /// <summary>A picture label; nothing is recorded.</summary>
-        public static void Label(Rect position, Texture image, GUIStyle style)
+        public static void Label(Rect position, Texture2D image, GUIStyle style)
         {
         }
     }
@@ -52,10 +52,6 @@ namespace UnityEngine
     {
         /// <summary>Size used when fontSize is 0 (the font's own size).</summary>
         private const int DefaultFontSize = 13;
-
-        public GUIStyle()
-        {
-        }
 
         /// <summary>Whether long text breaks into lines at the control's width.</summary>
         public bool wordWrap { get; set; }
@@ -92,10 +88,6 @@ namespace UnityEngine
     /// <summary>The look of a style in one state.</summary>
     public class GUIStyleState
     {
-        public GUIStyleState()
-        {
-        }
-
         public Color textColor { get; set; }
     }
 

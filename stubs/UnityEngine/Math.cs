@@ -19,14 +19,6 @@ namespace UnityEngine
             float dx = a.x - b.x, dy = a.y - b.y;
             return (float)Math.Sqrt(dx * dx + dy * dy);
         }
-
-        public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-        public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
-        }
     }
 
     /// <summary>A 3D vector.</summary>
@@ -40,7 +32,6 @@ namespace UnityEngine
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
-        public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 
         /// <summary>Approximate equality, as Unity's (squared distance below 1e-10).</summary>
         public static bool operator ==(Vector3 a, Vector3 b)
@@ -71,10 +62,10 @@ namespace UnityEngine
             m_x = x; m_y = y; m_width = width; m_height = height;
         }
 
-        public float x { get { return m_x; } set { m_x = value; } }
-        public float y { get { return m_y; } set { m_y = value; } }
-        public float width { get { return m_width; } set { m_width = value; } }
-        public float height { get { return m_height; } set { m_height = value; } }
+        public float x { get { return m_x; } }
+        public float y { get { return m_y; } }
+        public float width { get { return m_width; } }
+        public float height { get { return m_height; } }
 
         /// <summary>The middle point; setting it moves the rectangle, keeping its size.</summary>
         public Vector2 center
@@ -90,11 +81,6 @@ namespace UnityEngine
         public float r, g, b, a;
 
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-        }
     }
 
     /// <summary>A colour with byte channels.</summary>
@@ -140,14 +126,6 @@ namespace UnityEngine
         {
             if (max <= min) return min;
             lock (rnd) return rnd.Next(min, max);
-        }
-
-        /// <summary>A float from min to max (both inclusive).</summary>
-        public static float Range(float min, float max)
-        {
-            double t;
-            lock (rnd) t = rnd.NextDouble();
-            return (float)(min + (max - min) * t);
         }
     }
 

@@ -2,20 +2,9 @@
 // a SpriteRenderer keeps its sprite and reports the size it would cover.
 namespace UnityEngine
 {
-    /// <summary>Base class of renderers.</summary>
-    public abstract class Renderer : Component
-    {
-        /// <summary>The box the renderer covers.</summary>
-        public abstract Bounds bounds { get; }
-    }
-
     /// <summary>Draws a sprite at its object's place.</summary>
-    public class SpriteRenderer : Renderer
+    public class SpriteRenderer : Component
     {
-        public SpriteRenderer()
-        {
-        }
-
         public Sprite sprite { get; set; }
 
         /// <summary>
@@ -23,7 +12,7 @@ namespace UnityEngine
         /// so a 64 pixel sprite at 100 pixels per unit with scale 100 measures 64 in its parent's units.
         /// Zero without a sprite.
         /// </summary>
-        public override Bounds bounds
+        public Bounds bounds
         {
             get
             {

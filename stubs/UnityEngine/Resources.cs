@@ -44,7 +44,7 @@ namespace UnityEngine
                 string file = FindFile(path, false);
                 return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = assetName };
             }
-            if (type == typeof(Texture2D) || type == typeof(Texture))
+            if (type == typeof(Texture2D))
             {
                 return LoadTexture(path, assetName);
             }

@@ -6,21 +6,14 @@ namespace UnityEngine
     /// <summary>Pixel layouts of a texture; only the one the project names.</summary>
     public enum TextureFormat
     {
-        RGBA32 = 4
-    }
-
-    /// <summary>Base class of textures: a size in pixels.</summary>
-    public abstract class Texture : Object
-    {
-        public abstract int width { get; }
-        public abstract int height { get; }
+        RGBA32
     }
 
     /// <summary>
     /// A texture with real pixels (byte channels, as RGBA32). The pixel buffer is made on the first
     /// SetPixel, so blank textures (loaded art, placeholders) cost nothing; until then every pixel is clear.
     /// </summary>
-    public class Texture2D : Texture
+    public class Texture2D : Object
     {
         private readonly int m_width;
         private readonly int m_height;
@@ -39,8 +32,8 @@ namespace UnityEngine
         {
         }
 
-        public override int width { get { return m_width; } }
-        public override int height { get { return m_height; } }
+        public int width { get { return m_width; } }
+        public int height { get { return m_height; } }
 
         /// <summary>Sets one pixel; a point outside the texture is ignored.</summary>
         public void SetPixel(int x, int y, Color color)
@@ -48,15 +41,6 @@ namespace UnityEngine
             if (x < 0 || y < 0 || x >= m_width || y >= m_height) return;
             if (pixels == null) pixels = new Color32[m_width * m_height];
             pixels[y * m_width + x] = color;
-        }
-
-        /// <summary>Reads one pixel; coordinates outside the texture are clamped to its edge.</summary>
-        public Color GetPixel(int x, int y)
-        {
-            if (m_width == 0 || m_height == 0 || pixels == null) return new Color(0f, 0f, 0f, 0f);
-            x = Math.Clamp(x, 0, m_width - 1);
-            y = Math.Clamp(y, 0, m_height - 1);
-            return pixels[y * m_width + x];
         }
 
         /// <summary>Uploads the pixels to the graphics card in Unity; here the pixels are already in place.</summary>

@@ -15,10 +15,6 @@ namespace GoogleMobileAds.Api
         /// <summary>Makes requests.</summary>
         public class Builder
         {
-            public Builder()
-            {
-            }
-
             public AdRequest Build()
             {
                 return new AdRequest();
@@ -46,7 +42,6 @@ namespace GoogleMobileAds.Api
     /// <summary>Why an ad failed to load.</summary>
     public class AdFailedToLoadEventArgs : EventArgs
     {
-        public string Message { get; internal set; }
     }
 
     /// <summary>A banner ad.</summary>

@@ -16,12 +16,6 @@ namespace UnityEngine.Events
             if (call != null) listeners.Add(call);
         }
 
-        /// <summary>Removes every registration of call.</summary>
-        public void RemoveListener(UnityAction call)
-        {
-            listeners.RemoveAll(l => l == call);
-        }
-
         public void RemoveAllListeners()
         {
             listeners.Clear();

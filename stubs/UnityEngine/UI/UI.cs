@@ -4,19 +4,10 @@ using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
-    /// <summary>Base class of drawn UI widgets.</summary>
-    public abstract class Graphic : Behaviour
-    {
-    }
-
     /// <summary>A text label.</summary>
-    public class Text : Graphic
+    public class Text : Behaviour
     {
         private string m_text = string.Empty;
-
-        public Text()
-        {
-        }
 
         /// <summary>The shown text; null is kept as an empty string, as in Unity.</summary>
         public string text
@@ -27,7 +18,7 @@ namespace UnityEngine.UI
     }
 
     /// <summary>A picture. A new Image carries a blank placeholder sprite, standing for the scene's art.</summary>
-    public class Image : Graphic
+    public class Image : Behaviour
     {
         /// <summary>Name of the placeholder's texture.</summary>
         private const string PlaceholderName = "placeholder";
@@ -44,18 +35,9 @@ namespace UnityEngine.UI
     /// <summary>A clickable button; a click runs onClick.</summary>
     public class Button : Behaviour
     {
-        /// <summary>The event type of a button's click.</summary>
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
+        private readonly UnityEvent m_onClick = new UnityEvent();
 
-        private readonly ButtonClickedEvent m_onClick = new ButtonClickedEvent();
-
-        public Button()
-        {
-        }
-
-        public ButtonClickedEvent onClick
+        public UnityEvent onClick
         {
             get { return m_onClick; }
         }
