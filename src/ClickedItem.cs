@@ -82,7 +82,7 @@ public class ClickedItem : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
       Rect rRec = new Rect(0, 0, r.width * 1.2f, r.height * 1.2f);
       rRec.center = r.center;
 
-      // A new texture is built on every GUI event while the hint shows.
+      // A new texture is built on every GUI event while the hint shows, and destroyed once drawn.
       Texture2D texture = new Texture2D((int)rRec.width, (int)rRec.height, TextureFormat.RGBA32, false, true);
       texture.DrawRectangle(new Rect(0, 0, rRec.width, rRec.height), MyMath.convertColor(0xE8C69AFF));
       texture.DrawFilledRectangle(new Rect(1, 1, rRec.width-2, rRec.height-2), new Color32(15,15,15,200));
@@ -91,6 +91,7 @@ public class ClickedItem : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
       GUI.skin.label.wordWrap = true;
       GUI.Label(rRec, texture, style);
       GUI.Label(r, Hint, style);
+      Destroy(texture);
     }
 
   }

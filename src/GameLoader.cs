@@ -449,15 +449,15 @@ public static class GameLoader
     }
 
     /// <summary>
-    /// Buys one item at the catalog price (gold and rubies). False, with nothing changed, for an
-    /// unknown item or when the money is short.
+    /// Buys one item at the catalog price: rubies where it has a ruby price, as the shop shows it,
+    /// else gold. False, with nothing changed, for an unknown item or when the money is short.
     /// </summary>
     public static bool BuyItem(Game game, int typeID)
     {
         Item item = game.CreateItemByTypeID(typeID, 0);
         if (item == null)
             return false;
-        int gold = Math.Max(0, item.GetPriceGold());
+        int gold = item.GetPriceRuby() > 0 ? 0 : Math.Max(0, item.GetPriceGold());
         int ruby = Math.Max(0, item.GetPriceRuby());
         return updateUserInfo((ref UserInfo info) =>
         {

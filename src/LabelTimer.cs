@@ -47,6 +47,8 @@ public class LabelTimer : MonoBehaviour {
   }
 
   private void onTimer(object source, System.Timers.ElapsedEventArgs e) {
+    // A tick of a timer that SetTimer has replaced is dropped.
+    if (source != timer) return;
     // Example: 125 s left shows "2:05"; 45 s shows "45".
     var rest = (int)(end - System.DateTime.Now).TotalSeconds;
     // With no callback set the timer still stops, and the label goes on to show 0 or a negative

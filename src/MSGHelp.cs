@@ -145,7 +145,7 @@ public class MSGHelp : MonoBehaviour {
 			       		delegate(){game.GetCurrentBatle().controls.onPlayClick();}); break;
 		case 8:	showMessageHelp(game.GetText("HELP_8"), 
 		        	(int)game.GetCurrentBatle().upgradePanel.transform.localPosition.x-75, 
-		         	(int)game.GetCurrentBatle().upgradePanel.transform.position.y+20, 4, 
+		         	(int)game.GetCurrentBatle().upgradePanel.transform.localPosition.y+20, 4, 
 			       		delegate(){game.GetCurrentBatle().controls.onPlayClick();}); break;
 		case 9:	showMessageHelp(game.GetText("HELP_9"), 240, -65, 0, 
 			       		delegate(){game.GetCurrentBatle().controls.onPlayClick();}); break;

@@ -12,14 +12,13 @@ public class MSGItem : MonoBehaviour {
 	private GameObject itmObj;
 	
 	public void showMSG(string t1, Item item, string aText, Function a1){
-		itmObj = transform.Find("btn1").gameObject; 
+		itmObj = transform.Find("item").gameObject; 
 		
-		btn1 = itmObj.GetComponent<MyButton>();
-		itm = transform.Find("item").GetComponent<StorageItem>();
+		btn1 = transform.Find("btn1").GetComponent<MyButton>();
+		itm = itmObj.GetComponent<StorageItem>();
 		itm.Init();
 		btn1.SetCaption(t1);
-		// The button stays hidden unless an item is given, so a null item gives a box with no
-		// button.
+		// The item slot stays hidden unless an item is given; the button always shows.
 		itmObj.SetActive(false);
 		if (item != null){
 			itm.setProp(item.GetName(), item, item.GetCount(), item.GetDetails());

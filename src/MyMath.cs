@@ -31,9 +31,8 @@ public class MyMath {
 				}
 			}
 			else {
-				// Holds at most five pieces, so a word longer than about five times width
-				// overflows this array.
-				string[] partsOfWord = new string[5];
+				// One piece for each width of the word and one for its rest.
+				string[] partsOfWord = new string[words[i].Length / width + 1];
 				int partOfWordCounter = 0;
 				while (words[i].Length > width) { 	
 					partsOfWord[partOfWordCounter] = words[i].Substring(0,width)+"\n";

@@ -408,10 +408,10 @@ public class Play : MonoBehaviour {
             mpt.y = mpt.y + field.GetMapPosY();
 
             // New map offset is the current offset minus the drag delta in map coordinates. The
-            // pan is applied only when vertical movement is non-zero.
+            // pan is applied only when the pointer moved.
             var dx = field.GetMapPosX() - (lastMove.x - mpt.x);
             var dy = field.GetMapPosY() - (lastMove.y - mpt.y);
-            if (dy != 0)
+            if (mpt != lastMove)
             {
                 if (field.SetMapPos(dx, dy))
                 {
@@ -1008,7 +1008,7 @@ public class Play : MonoBehaviour {
         hideAll();
 
         //Отправляем на сервер результат
-        double rate = (world.EnemyMan.CurrentWave + 1) / world.EnemyMan.Waves.Count;
+        double rate = (double)(world.EnemyMan.CurrentWave + 1) / world.EnemyMan.Waves.Count;
         // Integer percentage: 750 of 1000 HP gives 75.
         double rateLife = HP * 100 / startHP; //Результат по ХП в текущем случае не нужен
 		if (HP <= 0)

@@ -54,7 +54,8 @@ public class ShopItem: ClickedItem {
 	}
 
 	private void onBuy(){
-		if (item.GetPriceGold() <= game.Player.GetGold() && item.GetPriceRuby() <= game.Player.GetRuby()) {
+		// An item with a ruby price is sold for rubies alone, as the shop shows it.
+		if (item.GetPriceRuby() > 0 ? item.GetPriceRuby() <= game.Player.GetRuby() : item.GetPriceGold() <= game.Player.GetGold()) {
 			game.ShowMessageYesNo(String.Format(game.GetText("WANT_BUY"), game.GetText(item.GetName())), new Function(item.BuyItem), null);
 		} else {
 			game.ShowMessageOK(game.GetText("NOT_ENOUGHT"), null);

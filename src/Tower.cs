@@ -259,7 +259,7 @@ public class Tower
     public double GetDamageUp()
     {
         if (type < 100)
-            return (int)System.Math.Round(MyMath.calcPercent(getNextDamage(), damageBonus));
+            return MyMath.calcPercent(getNextDamage(), damageBonus);
         else
             return getNextDamage();
     }

@@ -128,9 +128,8 @@ public class TowerManager {
 					world.GetSkillValue("FireMagicCount"),
 					world.GetSkillValue("FireBurnDamage"));
 			case 102:
-				// The magic count value is passed both as the damage bonus and as the count.
 				return new MagicStrikeIce(manager, X, Y,
-					world.GetSkillValue("IceMagicCount"),
+					world.GetSkillValue("IceMagicDamage"),
 					world.GetSkillValue("IceMagicCount"),
 					world.GetSkillValue("IceFreezeTime"));
 			case 103:

@@ -5,7 +5,8 @@ using Xunit;
 [CollectionDefinition("In-process scene", DisableParallelization = true)]
 public class InProcessSceneCollection { }
 
-/// <summary>Issue 7: Game.ShowBigMessageOK, called in-process (nothing in the program calls it yet).</summary>
+/// <summary>Issue 7: Game.ShowBigMessageOK, and issue 15: Game.ShowMessageItem with no item, called in-process
+/// (nothing in the program calls them with these).</summary>
 [Collection("In-process scene")]
 public class BigMessageTests
 {
@@ -29,10 +30,38 @@ public class BigMessageTests
             Engine.Click(GameObject.FindExisting("Game/Messages/MSG1Big/btn1"));
             Assert.False(box.activeSelf);
             Assert.True(closed);
+
+            // Issue 15: a message with no item hides the item slot and keeps the OK that closes it.
+            game.ShowMessageItem("Nothing won", null);
+            var itemBox = GameObject.FindExisting("Game/Messages/MSGItem");
+            Assert.False(itemBox.transform.Find("item").gameObject.activeSelf);
+            Engine.Click(GameObject.FindExisting("Game/Messages/MSGItem/btn1"));
+            Assert.False(itemBox.activeSelf);
         }
         finally
         {
             UnityEngine.Object.Destroy(root);
         }
+    }
+}
+
+/// <summary>Issue 15: first-commit helpers that no run reaches with a bad input.</summary>
+[Collection("In-process scene")]
+public class HelperSlipTests
+{
+    [Fact]
+    public void WrapStringCutsAWordOfMoreThanFiveWidths()
+    {
+        Assert.Equal("go\nab\ncd\nef\ngh\nij\nkl", MyMath.WrapString("go abcdefghijkl", 2));
+    }
+
+    [Fact]
+    public void ProgressBarWithMaxZeroShowsTheValue()
+    {
+        var bar = new GameObject("bar").AddComponent<ProgressBar>();
+        bar.Init();
+        bar.setValue(7, 0);
+        Assert.Equal("7", bar.transform.Find("edCaption").GetComponent<Text>().text);
+        UnityEngine.Object.Destroy(bar.gameObject);
     }
 }

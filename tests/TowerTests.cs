@@ -97,6 +97,18 @@ public class TowerMagicTests
     }
 
     [Fact]
+    public void IceSpellDamageGrowsWithTheIceDamageSkillAndItsCountWithTheCountSkill()
+    {
+        var save = GameRun.NewSave();
+        save.UserSkills.Add(new UserSkill(305, 5));   // IceMagicCount, power 1
+        save.UserSkills.Add(new UserSkill(306, 1));   // IceMagicDamage, power 10
+        const string ice = TowerTests.P + "Components/MagicPanel/MagicItem2";
+        var output = TowerTests.Run(save, new[] { "click " + TowerTests.P + "Components/PlayPanel/Buttons/btnMagic", "show " + ice });
+        Assert.Equal(new[] { "33" }, TowerTests.Texts(output, ice + "/edDamage"));
+        Assert.Equal(new[] { "5" }, TowerTests.Texts(output, ice + "/edCount"));
+    }
+
+    [Fact]
     public void SpellRefusedWhenManaShort()
     {
         var output = TowerTests.Run(GameRun.NewSave(mana: 5), Cast(1, 300, 400),
