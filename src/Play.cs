@@ -372,6 +372,8 @@ public class Play : MonoBehaviour {
 
     private void stopLvl()
     {
+        // A level whose result shows has ended already.
+        if (levelEnd.gameObject.activeSelf) return;
         controls.onPauseClick();
         
         hideAll(null);
@@ -884,7 +886,7 @@ public class Play : MonoBehaviour {
         clearLevel();
         game.GotoCamp();
 
-        bool isHelp = (levelEnd.star1.activeSelf) ?
+        bool isHelp = (!levelEnd.star1.activeSelf) ?
             ShowHelp(20) : //Help попробуй еше раз
             ShowHelp(30); //Help переходи к следующему заданию
         // Asks for a rating from level 3 onward, only if no help was shown and no HP was lost.
@@ -899,7 +901,7 @@ public class Play : MonoBehaviour {
     {
         clearLevel();
         game.GotoCamp();
-        bool isHelp = (levelEnd.star1.activeSelf) ?
+        bool isHelp = (!levelEnd.star1.activeSelf) ?
             ShowHelp(20) : //Help попробуй еше раз
             ShowHelp(30); //Help переходи к следующему заданию
 

@@ -99,6 +99,27 @@ public class LevelEndTests
     }
 }
 
+/// <summary>Issue 15: a lost level's result with the hints on (a first start's save).</summary>
+public class LevelEndHintTests
+{
+    [Fact]
+    public void LostLevelResultIgnoresEscapeAndItsOkHintSaysTryAgain()
+    {
+        var save = GameRun.NewSave();
+        save.Experience = 0;
+        for (int id = 1; id <= 6; id++) save.LevelStars.Add(LevelEndTests.Level(id, 1));
+        const string h = "Game/Messages/MSGHelp/msg";
+        var c = new List<string> { "click Game/Messages/MSGLanguage/btn1", "click " + h + "/btn1" };
+        c.AddRange(LevelEndTests.StartLevel(1, page2: true));
+        c.Add("click " + h + "/btn1");
+        c.AddRange(LevelEndTests.Fast);
+        c.AddRange(new[] { "wait 25", "key Escape", "wait 0.5", "show Game/Messages/MSG2", $"click {LevelEndTests.End}/btnOK", "wait 1", "show " + h });
+        var output = new GameRun().WithSave(save).Run(c.ToArray());
+        Assert.Contains("error: Game/Messages/MSG2 not found or not active", output);
+        Assert.Contains(h + "/Text: Do not give up!", output);
+    }
+}
+
 /// <summary>Level end (issue 6): the rating question and achievements after a no-HP-lost win; the stop, its question and an abort's save rules.</summary>
 public class LevelEndRateTests
 {
