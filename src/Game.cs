@@ -303,8 +303,6 @@ public class Game : MonoBehaviour
         return (levels[index]);
     }
 
-    private static Function dg;
-
     public Play GetCurrentBatle()
     {
         if (frmPlay.gameObject.activeSelf)

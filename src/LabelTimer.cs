@@ -9,7 +9,6 @@ public class LabelTimer : MonoBehaviour {
   /// </summary>
   private System.Timers.Timer timer;
   private Function action;
-  private int rest;
   private System.DateTime begin,end;
   private bool isAction = false;
   private Text label;

@@ -1,4 +1,4 @@
- using System;
+using System;
 using UnityEngine;
 
 /// <summary>
@@ -13,7 +13,6 @@ public class MyMath {
 		string outString = string.Empty;
 		
 		for (int i = 0; i < words.Length; i++) {
-			string tmp = words[i].Trim();
 			if (words[i].Length < (width + 2)) {
 				if (i > 0) {
 					if ((outString.Length+words[i].Length) <= width) {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Action = System.Action;
 using GoogleMobileAds.Api;
 
 public class Play : MonoBehaviour {
