@@ -46,7 +46,7 @@ public class AchiveItem : ClickedItem {
 
         item = aItem;
         Hint = game.GetText(aDetail) + "\n " + aValue.ToString() + " / " + Max.ToString();
-        transform.Find("edCaption").GetComponent<Text>().text = game.GetText(aName.ToString());
+        transform.Find("edCaption").GetComponent<Text>().text = game.GetText(aName);
         transform.Find("image").GetComponent<Image>().sprite = item.GetImage();
 
     }

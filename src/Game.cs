@@ -159,12 +159,12 @@ public class Game : MonoBehaviour
         // Captured before hiding, so the result tells whether any box was open.
         bool result = (msg1.activeSelf) || (msg2.activeSelf) || (msg1Big.activeSelf) ||
             (msgItem.activeSelf) || (msgHelp.gameObject.activeSelf) || (msgLanguage.activeSelf);
-        msg1.gameObject.SetActive(false);
-        msg2.gameObject.SetActive(false);
-        msg1Big.gameObject.SetActive(false);
-        msgItem.gameObject.SetActive(false);
+        msg1.SetActive(false);
+        msg2.SetActive(false);
+        msg1Big.SetActive(false);
+        msgItem.SetActive(false);
         msgHelp.gameObject.SetActive(false);
-        msgLanguage.gameObject.SetActive(false);
+        msgLanguage.SetActive(false);
 
         return (result);
     }
@@ -517,8 +517,8 @@ public class Game : MonoBehaviour
         frmPlay.SetLevel(aLevel);
 
         // Clearing the clip makes GotoCamp load and play the camp track again after the battle.
-        backgroundMusic.GetComponent<AudioSource>().clip = null;
-        backgroundMusic.GetComponent<AudioSource>().Stop();
+        backgroundMusic.clip = null;
+        backgroundMusic.Stop();
         ShowHelp(4);
     }
 }

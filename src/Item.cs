@@ -22,7 +22,7 @@ public class Item {
 	/// when the type is not 111-113 or 121-123; callers must check for null.
 	/// </summary>
 	public static Item NewItem(Game aGame, int aCategoryID, string aName, int aTypeID, int aPower, string aComment, int aPriceGold = 0, int aPriceRuby = 0, int aCount = 0) {
-		var item = (Item)null;
+		Item item = null;
 
 		switch (aCategoryID) {
 			case 1: 

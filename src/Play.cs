@@ -8,7 +8,7 @@ public class Play : MonoBehaviour {
 
     static int MAX_HP = 1000;
 	static int DIVIDER = 8;
-    private GoogleMobileAds.Api.BannerView banner;
+    private BannerView banner;
 
     private bool ctrlPressed;
 	private int fps;

@@ -53,15 +53,8 @@ public class Player {
 		achives = new List<Achive>();
 	}
 	
-	/// <summary>
-	/// The predicate is cached statically so the filter does not allocate a new delegate on every
-	/// call.
-	/// </summary>
-	static Predicate <Item> dl = (Item x) => {
-		return x.CanUseInBatle();
-	};
 	public List<Item> GetBatleUseItems() {
-		return this.storageItems.FindAll(dl);
+		return this.storageItems.FindAll((Item x) => { return x.CanUseInBatle(); });
 	}
 
 	private Achive GetAchiveByTypeID(int typeID) {
@@ -234,7 +227,7 @@ public class Player {
         this.isRateApp = userInfo.IsRateApp;
         // Storage, skills, achievements and stars are rebuilt only when SetResTimer returns true;
         // otherwise the existing lists are kept.
-        if (game.SetResTimer(userInfo.NextManaAdd, (int)PeriodManaSec)) {
+        if (game.SetResTimer(userInfo.NextManaAdd, PeriodManaSec)) {
             storageItems.Clear();
             for (var i = 0; i < userInfo.UserItems.Count; i += 1) {
                 storageItems.Add(game.CreateItemByTypeID(userInfo.UserItems[i].ItemID, userInfo.UserItems[i].Count));

@@ -17,8 +17,8 @@ public class ProgressBar : MonoBehaviour {
     // Uses absolute values so negative input still gives a fill; max 0 gives an empty fill.
     var AbsMax = System.Math.Abs(max);
     var AbsVal = System.Math.Abs(val);
-    // Integer division already truncates, so Round changes nothing: 2 of 3 gives 66.
-    int pecent = (AbsMax == 0) ? 0 : (int)System.Math.Round((double)(AbsVal * 100 / AbsMax));
+    // Integer division truncates: 2 of 3 gives 66.
+    int pecent = (AbsMax == 0) ? 0 : AbsVal * 100 / AbsMax;
     pecent = System.Math.Max(System.Math.Min(pecent, 100), 0);
     // A negative value hides the caption but still draws the fill.
     caption.enabled = (val >= 0);

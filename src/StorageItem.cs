@@ -41,7 +41,7 @@ public class StorageItem: ClickedItem {
 	}
 
 	public void setActive(bool value) {
-		disable.gameObject.SetActive(!value);
+		disable.SetActive(!value);
 	}
 
 	private void onUse(){
