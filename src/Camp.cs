@@ -51,7 +51,7 @@ public class Camp : MonoBehaviour {
 		transform.Find("pages/pageInfo/lbRate").GetComponent<Text>().text = game.GetText("RATE");
 		transform.Find("pages/pageInfo/caption").GetComponent<Text>().text = game.GetText("TOWER");
 		transform.Find("pages/pageInfo/info").GetComponent<Text>().text = game.GetText("CAMP_INFO");
-		transform.Find("pages/pageInfo/version").GetComponent<Text>().text = "1.0.11";
+		transform.Find("pages/pageInfo/version").GetComponent<Text>().text = Game.VERSION;
 
 		transform.Find("pages/pageSettings/captionSettings").GetComponent<Text>().text = game.GetText("SETTINGS");
 		transform.Find("pages/pageSettings/lbLang").GetComponent<Text>().text = game.GetText("LANG");

@@ -23,7 +23,7 @@ public class InventoryPanel : MonoBehaviour {
 		btnRight = this.transform.Find ("btnRight").gameObject;
 		btnLeft.GetComponent<ClickedItem>().SetOnClick (left);
 		btnRight.GetComponent<ClickedItem>().SetOnClick (right);
-		for (int i = 1; i < 6; i++) {
+		for (int i = 1; i <= max_items; i++) {
 			getItem (i).Init ();
 		}
 	}
@@ -43,7 +43,7 @@ public class InventoryPanel : MonoBehaviour {
 
 		// Every slot is hidden first so entries from the previous page don't linger on a shorter
 		// one.
-		for (int j = 1; j < 6; j++) {	//deactivating inventory items for next page
+		for (int j = 1; j <= max_items; j++) {	//deactivating inventory items for next page
 			getItem(j).gameObject.SetActive(false);
 		}
 

@@ -466,8 +466,8 @@ public class Play : MonoBehaviour {
             {                
                 // Tests a 64 by 64 square taken from the sprite position minus 32 on each axis,
                 // with the axes swapped back to map order.
-                Point pt = new Point((int)go.transform.localPosition.y - 32, (int)go.transform.localPosition.x - 32);
-                canBuild = world.DeadZones.CanBuild(pt, new Point(pt.x + 64, pt.y + 64));
+                Point pt = new Point((int)go.transform.localPosition.y - Tower.SPRITE_SIZE / 2, (int)go.transform.localPosition.x - Tower.SPRITE_SIZE / 2);
+                canBuild = world.DeadZones.CanBuild(pt, new Point(pt.x + Tower.SPRITE_SIZE, pt.y + Tower.SPRITE_SIZE));
                 deadZonesSprite.gameObject.SetActive(true);
             }
             else

@@ -31,11 +31,11 @@ public class PlayField : MonoBehaviour {
       value = Mathf.Max(value, 1.0f / 1.2f);
       value = Mathf.Min(value, 1.5f);
       transform.localScale = new Vector3(value * 100, value * 100, 1);
-      // Moves the parent so the scaled map stays aligned with the top left of the work area; 600
-      // is a fixed height here, not workHeight.
+      // Moves the parent so the scaled map stays aligned with the top left of the work area; the
+      // height here is the screen's, not workHeight.
       transform.parent.localPosition = new Vector3(
         (mapWidth * value - workWidth) / 2, 
-        (mapHeight * value - 600) / -2);
+        (mapHeight * value - Game.Height) / -2);
       // Re-clamps the current position, since a smaller map has tighter bounds.
       SetMapPos(GetMapPosX(), GetMapPosY());
     }

@@ -129,7 +129,7 @@ public class Tower
 		if (this is MagicStrike)
 			TX2.DrawFilledCircle(radius, radius, radius / 2, MyMath.convertColor(0x00000000));
 		else
-        	TX2.DrawFilledRectangle(new Rect(radius - 32, radius - 32, 64, 64), MyMath.convertColor(0x00000000));
+        	TX2.DrawFilledRectangle(new Rect(radius - SPRITE_SIZE / 2, radius - SPRITE_SIZE / 2, SPRITE_SIZE, SPRITE_SIZE), MyMath.convertColor(0x00000000));
 		
 		TX2.Apply();
         sr.sprite = Sprite.Create(TX2, new Rect(0, 0, TX2.width, TX2.height), new Vector2(0.5f, 0.5f));

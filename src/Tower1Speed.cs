@@ -23,10 +23,7 @@ public class Tower1Speed : Turret {
 
 	private double critBonus;
 	
-    /// <summary>
-    /// The literals 9, 100 and 45 must match the lvl1 constants.
-    /// </summary>
-    public Tower1Speed(TowerManager aManager, int aX, int aY, double aDamage, int aRadius, int aRealod, int aCrit) : base(aManager, aX, aY, 9, 100, 45, TowerType, aDamage, aRadius, aRealod)
+    public Tower1Speed(TowerManager aManager, int aX, int aY, double aDamage, int aRadius, int aRealod, int aCrit) : base(aManager, aX, aY, lvl1_dmg, lvl1_range, lvl1_reload, TowerType, aDamage, aRadius, aRealod)
 	{
 		critBonus = aCrit;
 		isRotated = false;

@@ -23,10 +23,7 @@ public class Tower2Slow : Turret {
 
     private double critBonus;
 
-    /// <summary>
-    /// The literals 45, 160 and 180 must match the lvl1 constants.
-    /// </summary>
-    public Tower2Slow(TowerManager aManager, int aX, int aY, int aDamage, int aRadius, int aRealod, int aCrit): base(aManager, aX, aY, 45, 160, 180, TowerType, aDamage, aRadius, aRealod) {
+    public Tower2Slow(TowerManager aManager, int aX, int aY, int aDamage, int aRadius, int aRealod, int aCrit): base(aManager, aX, aY, lvl1_dmg, lvl1_range, lvl1_reload, TowerType, aDamage, aRadius, aRealod) {
         critBonus = aCrit;
         isRotated = false;
         multiShort = 0;

@@ -30,9 +30,9 @@ public class Tower3Freeze : Turret {
 	
     /// <summary>
     /// aDamage, aRadius and aReload are the skill bonuses in percent; aFreeze raises the freeze time
-    /// by that percent. The literals 10, 110 and 90 must match the lvl1 constants.
+    /// by that percent.
     /// </summary>
-    public Tower3Freeze(TowerManager aManager, int aX, int aY, int aDamage, int aRadius, int aReload, int aFreeze) : base(aManager, aX, aY, 10, 110, 90, TowerType, aDamage, aRadius, aReload)
+    public Tower3Freeze(TowerManager aManager, int aX, int aY, int aDamage, int aRadius, int aReload, int aFreeze) : base(aManager, aX, aY, lvl1_dmg, lvl1_range, lvl1_reload, TowerType, aDamage, aRadius, aReload)
 	{
 		freezeBonus = aFreeze;
 		isRotated = false;

@@ -32,10 +32,9 @@ public class Tower4Fire : Turret {
 	
     /// <summary>
     /// aDamage and aReload are the skill bonuses in percent; aSplash raises the splash radius and
-    /// aBurn the burn damage by that percent. The literals 20, 120 and 120 must match the lvl1
-    /// constants.
+    /// aBurn the burn damage by that percent.
     /// </summary>
-    public Tower4Fire(TowerManager aManager, int aX, int aY, int aDamage, int aSplash, int aReload, int aBurn) : base(aManager, aX, aY, 20, 120, 120, TowerType, aDamage, 0, aReload)
+    public Tower4Fire(TowerManager aManager, int aX, int aY, int aDamage, int aSplash, int aReload, int aBurn) : base(aManager, aX, aY, lvl1_dmg, lvl1_range, lvl1_reload, TowerType, aDamage, 0, aReload)
 	{
 		splashBonus = aSplash;
 		burnBonus = aBurn;

@@ -34,9 +34,9 @@ public class Tower5Lightning : Turret {
     /// <summary>
     /// aDamage is the damage bonus in percent; aStunChance adds that many percent to the stun
     /// chance, aCount is the number of extra enemies a shot strikes and aStunTime raises the stun
-    /// time by that percent. The literals 30, 140 and 100 must match the lvl1 constants.
+    /// time by that percent.
     /// </summary>
-    public Tower5Lightning(TowerManager aManager, int aX, int aY, int aDamage, int aStunChance, int aCount, int aStunTime) : base(aManager, aX, aY, 30, 140, 100, TowerType, aDamage, 0, 0)
+    public Tower5Lightning(TowerManager aManager, int aX, int aY, int aDamage, int aStunChance, int aCount, int aStunTime) : base(aManager, aX, aY, lvl1_dmg, lvl1_range, lvl1_reload, TowerType, aDamage, 0, 0)
 	{
 		stunChance = BASE_STUN_CHANCE + aStunChance / 100.0;
 		stunTime = MyMath.round(MyMath.calcPercent(BASE_STUNTIME, aStunTime));
