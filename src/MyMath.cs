@@ -160,8 +160,7 @@ public class MyMath {
     /// max is exclusive, as with UnityEngine.Random.Range for ints.
     /// </summary>
     public static int randomRange(int min, int max) {
-        int t = UnityEngine.Random.Range(min, max);
-		return t;
+        return UnityEngine.Random.Range(min, max);
     }
 
 

@@ -103,7 +103,7 @@ public class PlayField : MonoBehaviour {
     if ( max.y > newY ) { newY = max.y; }
     var pos = new Vector3(newX, -newY, 25);
     if (pos != transform.localPosition) {
-      transform.localPosition = new Vector3(newX, -newY, 25); return true; 
+      transform.localPosition = pos; return true; 
     }
     return false;
   }

@@ -125,7 +125,6 @@ public class Shop : MonoBehaviour {
 	/// previous page never stay visible.
 	/// </summary>
 	public void buildList(int aPage) {
-		int j = 0;
 		int L = filtred.Count;
 		
 		for (int i = 1; i < Shop.max_items+1;i++){
@@ -145,11 +144,10 @@ public class Shop : MonoBehaviour {
 		// For 13 items on page 2: start is 12, end is 13, so only slot 1 is filled.
 		int page_end   = System.Math.Min(page_start + Shop.max_items, L);
 
-		j = 0;
-		for (int i = 0; i < Shop.max_items; ++i, ++j) {
+		for (int i = 0; i < Shop.max_items; ++i) {
 			ShopItem item = getItem(i+1);
-			if (item != null && page_start + j < page_end) {
-				Item itm = filtred[page_start + j];
+			if (item != null && page_start + i < page_end) {
+				Item itm = filtred[page_start + i];
 				int aRubyPrice = itm.GetPriceRuby();
 				// A positive ruby price means the item is sold for rubies; otherwise the gold
 				// price is shown. The last argument tells the slot which currency is used.

@@ -98,7 +98,6 @@ public class Storage : MonoBehaviour {
 	/// (Count-1)/6; an empty list shows no arrows.
 	/// </summary>
 	public void buildList(int aPage) {
-		int j = 0;
 		int L = filtred.Count;
 		
 		for (int i = 1; i < Storage.max_items+1;i++){
@@ -115,11 +114,10 @@ public class Storage : MonoBehaviour {
 		int page_start = aPage * Storage.max_items;
 		int page_end   = System.Math.Min(page_start + Storage.max_items, L);
 		
-		j = 0;
-		for (int i = 0; i < Storage.max_items; ++i, ++j) {
+		for (int i = 0; i < Storage.max_items; ++i) {
 			StorageItem item = getItem(i+1);
-			if (item != null && page_start + j < page_end) {
-				Item itm = filtred[page_start + j];
+			if (item != null && page_start + i < page_end) {
+				Item itm = filtred[page_start + i];
 				item.setProp(itm.GetName(), itm, itm.GetCount(), itm.GetDetails());
 				// Slot is enabled only for items that can be used from storage.
 				item.setActive(itm.CanUseInStorage());

@@ -123,16 +123,16 @@ public class Tower
         if ((sr.sprite != null) && (sr.sprite.texture.width == (radius * 2)))
             return graphRange;
 
-        Texture2D TX2 = new Texture2D(radius * 2, radius * 2, TextureFormat.RGBA32, false, true);
-        TX2.DrawFilledRectangle(new Rect(0, 0, radius * 2, radius * 2), MyMath.convertColor(0x00000000));
-        TX2.DrawFilledCircle(radius, radius, radius, MyMath.convertColor(0, 200, 0, 100));
+        Texture2D rangeTexture = new Texture2D(radius * 2, radius * 2, TextureFormat.RGBA32, false, true);
+        rangeTexture.DrawFilledRectangle(new Rect(0, 0, radius * 2, radius * 2), MyMath.convertColor(0x00000000));
+        rangeTexture.DrawFilledCircle(radius, radius, radius, MyMath.convertColor(0, 200, 0, 100));
 		if (this is MagicStrike)
-			TX2.DrawFilledCircle(radius, radius, radius / 2, MyMath.convertColor(0x00000000));
+			rangeTexture.DrawFilledCircle(radius, radius, radius / 2, MyMath.convertColor(0x00000000));
 		else
-        	TX2.DrawFilledRectangle(new Rect(radius - SPRITE_SIZE / 2, radius - SPRITE_SIZE / 2, SPRITE_SIZE, SPRITE_SIZE), MyMath.convertColor(0x00000000));
+        	rangeTexture.DrawFilledRectangle(new Rect(radius - SPRITE_SIZE / 2, radius - SPRITE_SIZE / 2, SPRITE_SIZE, SPRITE_SIZE), MyMath.convertColor(0x00000000));
 		
-		TX2.Apply();
-        sr.sprite = Sprite.Create(TX2, new Rect(0, 0, TX2.width, TX2.height), new Vector2(0.5f, 0.5f));
+		rangeTexture.Apply();
+        sr.sprite = Sprite.Create(rangeTexture, new Rect(0, 0, rangeTexture.width, rangeTexture.height), new Vector2(0.5f, 0.5f));
         return graphRange;
 	}
 	
@@ -150,8 +150,7 @@ public class Tower
 			double angle = MyMath.getAngle(LastViewPoint, Pos, new Point(target.Pos.x, target.Pos.y));
 			LastViewPoint.x = target.Pos.x;
             LastViewPoint.y = target.Pos.y;
-			Vector3 tmp = new Vector3(0, 0, (float)-angle);
-			graph.transform.Rotate(tmp);
+			graph.transform.Rotate(new Vector3(0, 0, (float)-angle));
         }
 		lastFire++;
 		if (lastFire < reload) {
