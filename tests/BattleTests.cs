@@ -2,7 +2,7 @@ using System.Globalization;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>The battle world (issue 4): waves and HP, run from the start.</summary>
+/// <summary>The battle world: waves and HP, run from the start.</summary>
 public class BattleTests
 {
     public const string Play = "Game/Canvas/frmPlay/", Panel = Play + "Components/PlayPanel/",

@@ -1,7 +1,7 @@
 using System.Xml.Linq;
 using Xunit;
 
-/// <summary>Level end (issue 6): a won level's result, rewards, level-up and the stage list; a lost level's replay.</summary>
+/// <summary>Level end: a won level's result, rewards, level-up and the stage list; a lost level's replay.</summary>
 public class LevelEndTests
 {
     internal const string Play = "Game/Canvas/frmPlay/Components/PlayPanel", End = "Game/Canvas/frmPlay/LvlEnd";
@@ -99,7 +99,7 @@ public class LevelEndTests
     }
 }
 
-/// <summary>Issue 15: a lost level's result with the hints on (a first start's save).</summary>
+/// <summary>A lost level's result with the hints on (a first start's save).</summary>
 public class LevelEndHintTests
 {
     [Fact]
@@ -120,7 +120,7 @@ public class LevelEndHintTests
     }
 }
 
-/// <summary>Level end (issue 6): the rating question and achievements after a no-HP-lost win; the stop, its question and an abort's save rules.</summary>
+/// <summary>Level end: the rating question and achievements after a no-HP-lost win; the stop, its question and an abort's save rules.</summary>
 public class LevelEndRateTests
 {
     private const string Play = LevelEndTests.Play, End = LevelEndTests.End, C = "Game/Canvas/frmPlay/Components";

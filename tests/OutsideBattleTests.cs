@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>Issue 3 through the start: camp, settings, menu, stage list, Escape.</summary>
+/// <summary>Through the start: camp, settings, menu, stage list, Escape.</summary>
 public class OutsideBattleTests
 {
     internal const string Res = "Game/Canvas/background/ResPanel/", Menu = "Game/Canvas/background/MainPages/",
@@ -124,7 +124,7 @@ public class OutsideBattleTests
     }
 }
 
-/// <summary>Issue 3 through the start: shop, storage, science, gold button, mana.</summary>
+/// <summary>Through the start: shop, storage, science, gold button, mana.</summary>
 public class OutsideBattleSaveTests
 {
     private const string Res = OutsideBattleTests.Res, Msg = OutsideBattleTests.Msg, Menu = OutsideBattleTests.Menu;

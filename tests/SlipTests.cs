@@ -5,7 +5,7 @@ using Xunit;
 [CollectionDefinition("In-process scene", DisableParallelization = true)]
 public class InProcessSceneCollection { }
 
-/// <summary>Issue 7: Game.ShowBigMessageOK, and issue 15: Game.ShowMessageItem with no item, called in-process
+/// <summary>Game.ShowBigMessageOK, and Game.ShowMessageItem with no item, called in-process
 /// (nothing in the program calls them with these).</summary>
 [Collection("In-process scene")]
 public class BigMessageTests
@@ -31,7 +31,7 @@ public class BigMessageTests
             Assert.False(box.activeSelf);
             Assert.True(closed);
 
-            // Issue 15: a message with no item hides the item slot and keeps the OK that closes it.
+            // A message with no item hides the item slot and keeps the OK that closes it.
             game.ShowMessageItem("Nothing won", null);
             var itemBox = GameObject.FindExisting("Game/Messages/MSGItem");
             Assert.False(itemBox.transform.Find("item").gameObject.activeSelf);
@@ -45,7 +45,7 @@ public class BigMessageTests
     }
 }
 
-/// <summary>Issue 15: first-commit helpers that no run reaches with a bad input.</summary>
+/// <summary>Helpers that no run reaches with a bad input.</summary>
 [Collection("In-process scene")]
 public class HelperSlipTests
 {

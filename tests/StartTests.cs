@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>The hints (issue 2).</summary>
+/// <summary>The hints.</summary>
 public class StartTests
 {
     [Fact]

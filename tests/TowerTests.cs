@@ -1,7 +1,7 @@
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Level 1's turrets: building, shooting, upgrading and selling (issue 5).</summary>
+/// <summary>Level 1's turrets: building, shooting, upgrading and selling.</summary>
 public class TowerTests
 {
     internal const string P = "Game/Canvas/frmPlay/", Build = P + "Components/PlayPanel/Buttons/btnBuild",
@@ -74,7 +74,7 @@ public class TowerTests
     }
 }
 
-/// <summary>The fire, ice and lightning strikes of the magic panel (issue 5).</summary>
+/// <summary>The fire, ice and lightning strikes of the magic panel.</summary>
 public class TowerMagicTests
 {
     private static string[] Cast(int n, int mx, int my) => new[] {
