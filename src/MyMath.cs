@@ -60,10 +60,10 @@ public class MyMath {
 	}
 	
 	/// <summary>
-	/// Euclidean distance; the Abs is redundant because Sqrt is never negative.
+	/// Euclidean distance.
 	/// </summary>
 	public static double distPoints(double xa, double ya, double xb, double yb) {
-		return Math.Abs(Math.Sqrt(Math.Pow(xa-xb,2)+Math.Pow(ya-yb,2)));
+		return Math.Sqrt(Math.Pow(xa-xb,2)+Math.Pow(ya-yb,2));
 	}
 
 	/// <summary>
@@ -99,7 +99,7 @@ public class MyMath {
 		if (pointFromLine(xa, ya, xb, yb, rx, ry)) {
 			return distPoints(px, py, rx, ry);
 		}
-		return Math.Abs(Math.Min(distPoints(px, py, xa, ya), distPoints(px, py, xb, yb)));
+		return Math.Min(distPoints(px, py, xa, ya), distPoints(px, py, xb, yb));
 	}
 
 	public static double round(double num, int decimals) {

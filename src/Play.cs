@@ -483,7 +483,7 @@ public class Play : MonoBehaviour {
         Vector3 v = field.GetMousePos();
         // Movement of less than 8 units between press and release counts as a click rather than a
         // drag.
-        bool isClick = Math.Abs(MyMath.distPoints(v.x, v.y, lastDown.x, lastDown.y)) < 8;
+        bool isClick = MyMath.distPoints(v.x, v.y, lastDown.x, lastDown.y) < 8;
 
         v.x -= v.x % DIVIDER;
         v.y -= v.y % DIVIDER;
